@@ -16,6 +16,8 @@ namespace Server
 
         static string Show(object value)
         {
+            if (value == null)
+                return "null";
             if (value is byte[])
                 return BitConverter.ToString((byte[])value);
             var items = value as object[];
