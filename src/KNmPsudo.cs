@@ -37,7 +37,7 @@ namespace KNmPsudoBD
         /// <summary>
         /// Reconnects with the address and credentials from the last Set_Appserver and replays the
         /// last login input; callers must have logged in once, or g_data_in is null and the login
-        /// cast fails. A login result of 1 becomes a COM error carrying the service's error text.
+        /// cast fails. A login result of 1 becomes a COM error carrying the login's error text.
         /// </summary>
         private void InicializaServer()
         {
@@ -50,14 +50,17 @@ namespace KNmPsudoBD
 
         /// <summary>
         /// Stores both values so a later reconnect can rebuild the channel with the same arguments;
-        /// the previous channel is replaced without being closed.
+        /// the previous channel is aborted once the new one is made.
         /// </summary>
         public void Set_Appserver(String valueA, String valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
 
+            IKNmPsudoWCF previous = com;
             com = (new KactusDiscovery.ServiceWrapper<IKNmPsudoWCF>(valueA, valueB)).Channel;
+            if (previous != null)
+                ((IClientChannel)previous).Abort();
         }
 
         #endregion
@@ -102,16 +105,8 @@ namespace KNmPsudoBD
             }
             catch (System.TimeoutException ex)
             {
-                // A timeout is handled the same way as a dropped connection here: reconnect, then
-                // retry once.
-                InicializaServer();
-
-                Object vResultado = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (vResultado == null)
-                    return DBNull.Value;
-                else
-                    return vResultado;
+                // Not retried: the service may already have applied the delta.
+                throw new COMException(ex.GetType().FullName + this.Message);
             }
             catch (Exception ex)
             {
@@ -349,18 +344,17 @@ namespace KNmPsudoBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // Connection problems at login are returned as result 0 with the error text, not
-                // thrown. InicializaServer only treats 1 as a failure, so this path counts as
-                // success there.
+                // Connection problems at login are returned as result 1 with the error text, not
+                // thrown, so InicializaServer also treats them as a failed login.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -569,16 +563,8 @@ namespace KNmPsudoBD
             }
             catch (System.TimeoutException ex)
             {
-                InicializaServer();
-
-                Object[] pTmpDataIn = (Object[])pDataIN;
-                Object[] pTmpDataout;
-
-                Int32 vResultado = this.com.EjecutarSQL(pTmpDataIn, out pTmpDataout, out pStError);
-
-                pDataOUT = pTmpDataout;
-
-                return vResultado;
+                // Not retried: the statement may already have run on the server.
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + this.Message);
             }
             catch (Exception ex)
             {
