@@ -126,7 +126,7 @@ namespace KNmPsudoBD
 
             // The service contract needs an object[]; any single value is wrapped, e.g. "x" is
             // sent as { "x" }.
-            if (Params is Object[] && !(Params is DBNull))
+            if (Params is Object[])
                 vParametros = (System.Object[])Params;
             else
             {
@@ -483,8 +483,7 @@ namespace KNmPsudoBD
             try
             {
                 Object[] pTmpDataIn = (Object[])pDataIN;
-                Int32 vResultado = this.com.GenerarRMT(pTmpDataIn);
-                return vResultado;
+                return this.com.GenerarRMT(pTmpDataIn);
             }
             catch (System.ServiceModel.FaultException ex)
             {
