@@ -90,7 +90,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 // On a dropped connection, reconnect and retry once; a second failure inside this
                 // handler is not caught and reaches the caller as is.
@@ -148,7 +148,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
 
@@ -158,7 +158,7 @@ namespace KNmPsudoBD
 
                 return vResultado;
             }
-            catch (System.TimeoutException ex)
+            catch (System.TimeoutException)
             {
                 InicializaServer();
 
@@ -197,7 +197,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
 
@@ -226,7 +226,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
 
@@ -252,7 +252,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
 
@@ -278,7 +278,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
 
@@ -545,7 +545,7 @@ namespace KNmPsudoBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 // After a reconnect the input is cast again because the variables in the try block
                 // are out of scope here.
